@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class UnlockableCharacterListInitiator : MonoBehaviour {
+	public PopulationController pController;
+
+	/// <summary>
+	/// Falls back to the object tagged "GameSystem" when no controller is assigned, then
+	/// initialises every character card found under this object, including inactive-free children
+	/// only.
+	/// </summary>
+	void Start () {
+		if (!pController){
+			pController=GameObject.FindWithTag("GameSystem").GetComponent<PopulationController>();
+		}
+		UnlockableCharacter[] uCharacters=GetComponentsInChildren<UnlockableCharacter>();
+		foreach(UnlockableCharacter uChar in uCharacters){
+			uChar.InitCharacter(pController);
+
+		}
+	}
+}
