@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnityEngine.SocialPlatforms;
+using UnityEngine.SocialPlatforms.GameCenter;
 
 public class GameCenterController : MonoBehaviour {
 
@@ -36,6 +38,10 @@ public class GameCenterController : MonoBehaviour {
 		instance=this;
 
 	}
+
+	void Start () {
+		StartCoroutine(delayedInit(initDelay));
+	}
 	
 	/// <summary>
 	/// Waits delay seconds, then calls Init.
@@ -51,11 +57,20 @@ public class GameCenterController : MonoBehaviour {
 		if(!IsInitialized)
 		{
 			isAuthed=false;
+			Social.localUser.Authenticate(success => {
+				isAuthed=success;
+				IsInitialized=success;
+			});
+		}
+		else
+		{
+			isAuthed=Social.localUser.authenticated;
 		}
 		
 	}
 	
 	public void ShowAchievements(){
+		Social.ShowAchievementsUI();
 	}
 	/// <summary>
 	/// Builds the full id as prefix, a dot, then the name.
@@ -64,14 +79,24 @@ public class GameCenterController : MonoBehaviour {
 		return achievementPrefix+"."+aName;
 	}
 	public void SubmitIntToLeaderboard(string leaderboardID, long doubleScore){
+		Social.ReportScore(doubleScore, leaderboardID, success => {});
 	}
 	public void SubmitFloatToLeaderboard(string leaderboardID, double longScore){
+		Social.ReportScore((long)longScore, leaderboardID, success => {});
 	}
 	public void ShowLeaderBoards(){
+		Social.ShowLeaderboardUI();
 	}
+	/// <summary>
+	/// Completes the next name of achievementsList, one more on each call.
+	/// </summary>
 	public void CompleteNextAchievement(){
+		if (testAchievementID<achievementsList.Count){
+			CompleteAchievement(achievementsList[testAchievementID++]);
+		}
 	}
 	public void ResetAchievements(){
+		GameCenterPlatform.ResetAllAchievements(success => {});
 	}
 	
 	#endregion
@@ -79,19 +104,26 @@ public class GameCenterController : MonoBehaviour {
 	#region Private
 	
 	/// <summary>
-	/// Returns -1 when not authenticated; otherwise always 0, so the completion checks below pass
-	/// whenever they are reached.
+	/// Returns -1 when not authenticated; otherwise the signed-in player's progress, 0 to 100.
 	/// </summary>
 	public float GetAchievementProgress(string aName){
 		if (!isAuthed) return -1f;
 		float progress=0f;
+		Social.LoadAchievements(achievements => {
+			foreach (IAchievement achievement in achievements){
+				if (achievement.id==GetAchievementByName(aName)) progress=(float)achievement.percentCompleted;
+			}
+		});
 		return progress;
 	}
 	public void IncreaseAchievementProgress(string aName, float pValue){
+		SubmitAchievementProgress(aName, GetAchievementProgress(aName)+pValue);
 	}
 	public void SubmitAchievementProgress(string aName, float pValue){
+		Social.ReportProgress(GetAchievementByName(aName), pValue, success => {});
 	}
 	public void CompleteAchievement(string aName){
+		SubmitAchievementProgress(aName, 100f);
 	}
 	/// <summary>
 	/// Runs every listed achievement check only for an authenticated player.

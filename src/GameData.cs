@@ -462,8 +462,7 @@ public class GameData : MonoBehaviour {
 
     /// <summary>
     /// Writes the whole state from scratch into a new UserData each time, so a field that is not
-    /// copied here is lost from the file on the next save. moneySpent and diamondSpent are read by
-    /// LoadSaveData but not copied below, so they reload as zero.
+    /// copied here is lost from the file on the next save.
     /// </summary>
     public void SaveGameStats() {
         Debug.Log("Save game location: " + _FileLocation + "/" + _FileName);
@@ -476,6 +475,8 @@ public class GameData : MonoBehaviour {
 		_gameData = new UserData();
         _gameData.GameStats.diamondBalance = diamondBalance;
         _gameData.GameStats.moneyBalance = moneyBalance;
+        _gameData.GameStats.moneySpent = moneySpent;
+        _gameData.GameStats.diamondSpent = diamondSpent;
         _gameData.GameStats.hasDied = hasDied;
         _gameData.GameStats.hasRestarted = hasRestarted;
         _gameData.GameStats.hasContinued = hasContinued;

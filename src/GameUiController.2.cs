@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// Scene-wide UI hub. Awake publishes this object as the static instance, so only one should exist
 /// per scene; the last one to wake wins.
 /// </summary>
-public class GameUiController : MonoBehaviour
+public partial class GameUiController : MonoBehaviour
 {
     #region ui variables
 
@@ -44,14 +44,14 @@ public class GameUiController : MonoBehaviour
     public UILabel healthTimer;
 	public GameObject inCavePanel;
     public NotificationWindow notWindow;
-    public TutorialPanel tutPanel;
+    public TutorialController tutPanel;
     public MessageBoard msgBoard;
     public GameObject fishScorePanel;
     public UILabel fishScoreValue;
     public Transform targetMarkerPrefab;
 
     [Header("Missions")]
-    public MissionController missController;
+    public MissionsList missController;
 
 	public enum MenuState
 	{
@@ -74,7 +74,6 @@ public class GameUiController : MonoBehaviour
 	public AudioClip startChime;
 
     public AudioClip coinCollectedSound;
-    public AudioClip diamondCollectedSound;
     public AudioClip fishCollectedSound;
     public AudioClip itemBoughtSound;
 
@@ -88,20 +87,16 @@ public class GameUiController : MonoBehaviour
     private CountCoinsEffect coinCountEffect;
     private CountDiamondsEffect diamondCountEffect;
     private FishCountEffect fishCountEffect;
-    private AmbientNotificationPanel notPanel;
+    private NotificationWindow notPanel;
 
     public int currenUiState = 0;
 
-	public static GameUiController instance;
     public FishData fishData;
-
-    void Awake()
-    {
-        instance = this;
-    }
 
     void Start()
     {
+		scorecard = retryPanel.GetComponent<RetryPanel>();
+
         // With tutorial saving off, the stored "tutArray" progress is reset to 0 on every start.
         if (ApplicationModel.player.saveTutorials == 0)
         {
@@ -118,7 +113,7 @@ public class GameUiController : MonoBehaviour
         coinCountEffect = coinsLabel.GetComponent<CountCoinsEffect>();
         diamondCountEffect = diamondsLabel.GetComponent<CountDiamondsEffect>();
         fishCountEffect = fishScorePanel.GetComponent<FishCountEffect>();
-        notPanel = notWindow.GetComponent<AmbientNotificationPanel>();
+        notPanel = notWindow.GetComponent<NotificationWindow>();
 
         // FindTarget(false) spawns a fresh marker from the prefab; the returned transform is not
         // kept here.

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Central menu router: every screen change goes through GoToPanel, which hides all panels first,
 /// so only one panel is visible at a time.
 /// </summary>
-public class GameUiController : MonoBehaviour 
+public partial class GameUiController : MonoBehaviour 
 {	
 	/// <summary>
 	/// Set in Awake so other scripts can reach it from their Start; the last instance to wake wins.
@@ -84,11 +84,6 @@ public class GameUiController : MonoBehaviour
 		instance = this;
 	}
 	
-	void Start () 
-	{
-		scorecard = retryPanel.GetComponent<RetryPanel>();
-	}
-
     public void ShowDeveloperPanel ()
     {
 		NGUITools.SetActive(developerPanel.gameObject, true);

@@ -34,6 +34,9 @@ public class InteractiveItem : MonoBehaviour {
 			return;
 		}
 		isActive = true;
+		if(destroyType != destructableType.None){
+			GameSystem.instance.GameDB.addDestroyed(destroyType);
+		}
 		if(deactivateThis){
 			deactivateThis.gameObject.SetActive(false);	
 		}

@@ -19,6 +19,7 @@ public class MarketUiController : MonoBehaviour
 	private StoreItem _selectedItem;
 	private GameSystem _system;
 	private StoreItem lastSelectedItem;
+	public PaymentManager payments = new PaymentManager();
 	
 	void Awake () 
 	{
@@ -47,6 +48,8 @@ public class MarketUiController : MonoBehaviour
 	
 	public void SyncLocalizedPrices()
 	{
+		foreach (StoreItem item in storePanel.storeItems)
+			item.pricetagLabel.text = payments.localizedPrices[item.productID];
 	}
 	
 	public void MarketInitFailed()
@@ -103,5 +106,23 @@ public class MarketUiController : MonoBehaviour
 	{
 		if(!_selectedItem)
 			return ;
+
+		// The screen stays locked until the store answers.
+		LockScreen();
+		StoreItem boughtItem = _selectedItem;
+		payments.Purchase(boughtItem, (receipt, price) => {
+			LockScreen(false);
+			_system.increaseMoney(boughtItem.coinsAmount);
+			_system.increaseDiamond(boughtItem.diamondsAmount);
+			_system.GameDB.itemsBought++;
+			boughtItem.itemPurchased();
+			_system.Analytics.TransactionEvent(boughtItem.productID, price, "USD", receipt);
+			_system.PlaySystemSound(buySound, false);
+			_system.SaveGameStats();
+		}, error => {
+			LockScreen(false);
+			Debug.LogWarning("Purchase failed: " + error);
+			_system.PlaySystemSound(GameUiController.instance.errorSound);
+		});
 	}
 }

@@ -44,7 +44,7 @@ public class MissionNotificationSlide : MonoBehaviour {
 			return;
 		}
 
-		if(linkedMission.status == Mission.MissionStatus.Incomplete){
+		if(linkedMission.status == Mission.MissionStatus.Active){
 			// Remaining count, e.g. target 10 with progress 7 shows 3.
 			float newValue = linkedMission.getMissionTargetAmount() - linkedMission.progressCount;
 

@@ -144,6 +144,14 @@ public class Mission {
 				progress = 1;
 			}
 		}
+
+		if (uiItem) {
+			uiItem.descLabel.text = description;
+			uiItem.coinLabel.text = rewardCoins.ToString();
+			uiItem.diamondLabel.text = rewardDiamonds.ToString();
+			uiItem.progressBar.value = Mathf.Clamp01(progress);
+			uiItem.skipCostLabel.text = skipDiamonds.ToString();
+		}
 	}
 
 	/// <summary>
@@ -397,6 +405,7 @@ public class MissionsList : MonoBehaviour {
 	public AudioClip missionCompleteSound2;
 	People.PeopleType lastPreyType=People.PeopleType.None;
 	public List<Mission> activeMissions;
+	public List<MissionItem> missionRows;
 	float lastMissionCompletedTime;
 	public float missionGeneratorDelay = 3f;
 	public int maxMissionTarget = 10;
@@ -574,6 +583,12 @@ public class MissionsList : MonoBehaviour {
 		// The list reference must be set before syncMissionData, which calls back into the list
 		// when a mission completes.
 		newMission._missionList = this;
+		// A row is free when the mission it shows is no longer active.
+		MissionItem freeRow = missionRows.Find(row => !activeMissions.Contains(row.skipButton.targetMission));
+		if (freeRow) {
+			newMission._uiItem = freeRow;
+			freeRow.skipButton.targetMission = newMission;
+		}
 		newMission.syncMissionData();
 		syncMissionList();
 		MissionNotifications.instance.AddNotification (newMission, 5);

@@ -40,12 +40,13 @@ public class StorePanel : MonoBehaviour
 
 
     /// <summary>
-    /// Only switches to the loading state and logs. The panel stays there until ShowStore or
-    /// ShowMarketReinitiate is called.
+    /// Switches to the loading state and asks the store for the items; its answer shows the store
+    /// or the reinitiate text.
     /// </summary>
     public void InitiateMarket()
     {
         ShowLoading();
         Debug.LogWarning("Initiating market...");
+        MarketUiController.instance.payments.Initialize(storeItems);
     }
 }

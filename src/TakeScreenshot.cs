@@ -203,7 +203,9 @@ public class TakeScreenshot : MonoBehaviour {
         // Read screen contents into the texture
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
+        ShareSheet.Share(tex.EncodeToPNG(), socialPostMsgs[UnityEngine.Random.Range(0, socialPostMsgs.Count)]);
         Destroy(tex);
+        ResetView();
     }
 
     IEnumerator ScreenshotEncode()

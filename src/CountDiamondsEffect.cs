@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; GameUiController only keeps a reference to it.
+/// </summary>
+public class CountDiamondsEffect : MonoBehaviour {
+}
