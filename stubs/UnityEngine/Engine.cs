@@ -61,16 +61,16 @@ namespace UnityEngine
             Time.time += step;
             Time.deltaTime = step;
             foreach (Behaviour b in Live())
-                if (!b.started)
+                if (!b.started && b.isActiveAndEnabled)
                 {
                     b.started = true;
                     if (Send(b, "Start") is IEnumerator e) StartCoroutine((MonoBehaviour)b, e, null);
                 }
-            foreach (Behaviour b in Live()) if (b.started) Send(b, "Update");
+            foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             Resume(false);
             foreach (Component c in components.ToArray())
                 if (c is NavMeshAgent a && a.isActiveAndEnabled) a.Move(step);
-            foreach (Behaviour b in Live()) if (b.started) Send(b, "LateUpdate");
+            foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
             Physics.Simulate(step);
             Resume(true);
             foreach (Object o in pendingDestroy.ToArray()) Remove(o);
