@@ -157,6 +157,7 @@ public static class Scenes
         game.menuMusic = Clip("menu_music", 60);
         game.gameMusic = Clip("game_music", 60);
         game.currentValidationToken = "Welcome back, predator.";
+        game.threatLevelStep = 20;
     }
 
     static PlayerController BuildPlayer()
@@ -291,11 +292,12 @@ public static class Scenes
 
     static void BuildTown(List<GameObject> npcPrefabs, out List<PointOfInterest> npcPoints, out List<PointOfInterest> animalPoints)
     {
-        // Three citizens stand in front of the player; an armed cop keeps watch further up the street.
-        float[] xs = { 0, -1, 1 };
-        for (int i = 0; i < xs.Length; i++)
+        // Three civilians stand within one bite in front of the player, a tourist and a hipster to
+        // its sides, and an armed cop keeps watch further up the street.
+        (int kind, float x, float z)[] townsfolk = { (0, 0, 2), (0, -0.6f, 2.2f), (0, 0.6f, 2.2f), (1, 3, 3), (2, -3, 0) };
+        for (int i = 0; i < townsfolk.Length; i++)
         {
-            GameObject citizen = Object.Instantiate(npcPrefabs[i % 3], new Vector3(xs[i], 0, i == 0 ? 2 : 2.3f), Quaternion.identity) as GameObject;
+            GameObject citizen = Object.Instantiate(npcPrefabs[townsfolk[i].kind], new Vector3(townsfolk[i].x, 0, townsfolk[i].z), Quaternion.identity) as GameObject;
             citizen.name = "Citizen" + (i + 1);
             citizen.GetComponent<People>().moveSpeed = 0;
         }
@@ -333,7 +335,7 @@ public static class Scenes
             trap.AddComponent<AudioSource>().clip = Clip("trap_snap");
             Obj("Jaws", trap.transform).AddComponent<Animation>();
             Fx("Spark", trap.transform);
-            trap.AddComponent<PredatorTrap>();
+            trap.AddComponent<PredatorTrap>().trapDuration = 15;
         }
 
         LocationChanger uncharted = Add<LocationChanger>("UnchartedGate", null, -20, 0, 0);
@@ -469,6 +471,7 @@ public static class Scenes
         ui.inCavePanel = Obj("InCavePanel", root);
         ui.titlePanel = Obj("TitlePanel", root);
         ui.mainMenu = Add<MainMenu>("MainMenu", root);
+        ui.mainMenu.gameObject.SetActive(false);
         ui.winPanelStats = Label("WinPanelStats", root);
         ui.levelBanner = Obj("LevelBanner", root);
         ui.levelBanner.AddComponent<UIWidget>();

@@ -198,6 +198,9 @@ public class Mission {
 			case People.PeopleType.Cop:
 			    cop = tAmount;
 				break;
+			case People.PeopleType.Swat:
+			    swat = tAmount;
+				break;
 			case People.PeopleType.Army:
 			    army = tAmount;
 				break;
@@ -273,6 +276,8 @@ public class Mission {
 				return redneck;
 			case People.PeopleType.Cop:
 				return cop;
+			case People.PeopleType.Swat:
+				return swat;
 			case People.PeopleType.Army:
 				return army;
 			case People.PeopleType.Commando:

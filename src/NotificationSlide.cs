@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// One notification slot. Once closed, it can't be reused for notificationFrequency seconds.
@@ -16,6 +17,7 @@ public class NotificationSlide : MonoBehaviour
 
     private float lastNotificationTime;
     float notificationFrequency = 3f;
+    public float showDuration = 4f;
 	// Use this for initialization
     void Start()
     {
@@ -48,6 +50,14 @@ public class NotificationSlide : MonoBehaviour
             _anim.Stop();
 
         _anim.Play("notificationWindow_slide_in");
+        StopCoroutine("delayedClose");
+        StartCoroutine("delayedClose", showDuration);
+    }
+
+    IEnumerator delayedClose(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        closeSlide();
     }
 
     public void closeSlide()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 [System.Serializable]
@@ -47,7 +48,20 @@ public class NotificationWindow : MonoBehaviour
         // Anything queued before Start runs is discarded here.
         NotificationsList = new List<NotificationObject>();
         _audio = GetComponent<AudioSource>();
+        StartCoroutine(checkEveryInterval());
 	}
+
+    /// <summary>
+    /// Queued notes are shown as slides come free again.
+    /// </summary>
+    IEnumerator checkEveryInterval()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(checkInterval);
+            RefreshNotifications();
+        }
+    }
 	
 	 void OnEnable()
     {
