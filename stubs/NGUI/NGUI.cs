@@ -7,7 +7,7 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
     public float alpha = 1;
-    public Color color = Color.white;
+    public Color color = new Color(1, 1, 1);
 }
 
 public class UILabel : UIWidget

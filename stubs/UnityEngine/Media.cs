@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
         float playingUntil = -1;
 
         public bool isPlaying { get { return loop && playingUntil == float.MaxValue || Time.time < playingUntil; } }

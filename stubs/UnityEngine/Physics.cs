@@ -41,7 +41,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Vector3 relativeVelocity;
     }
 
     public struct RaycastHit
@@ -49,7 +48,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct LayerMask
@@ -116,7 +114,7 @@ namespace UnityEngine
                 Vector3 p = rb.transform.position + rb.velocity * dt;
                 if (p.y <= 0 && rb.velocity.y < 0)
                 {
-                    Engine.SendToObject(rb.gameObject, "OnCollisionEnter", new Collision { gameObject = Ground.gameObject, relativeVelocity = rb.velocity });
+                    Engine.SendToObject(rb.gameObject, "OnCollisionEnter", new Collision { gameObject = Ground.gameObject });
                     p.y = 0;
                     rb.velocity = Vector3.zero;
                 }

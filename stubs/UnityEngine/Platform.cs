@@ -69,11 +69,6 @@ namespace UnityEngine
             Write(prefs);
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            return Read().TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
-        }
-
         public static void Save() { }
         public static void DeleteAll() { System.IO.File.Delete(File); }
     }
