@@ -75,6 +75,9 @@ public class JobTests
         Assert.Equal(3, Data.diamondBalance - kill.rewardDiamonds);
         Assert.Equal(30, Game.money - kill.rewardCoins);
         Assert.True(Game.currentThreatLevel > 0 || Game.threatLevelProgress > 0);
+
+        Do("tap RootBone");
+        Assert.True(Npc("Citizen1").GetComponent<NpcFlasher>().IsFlashing);
     }
 
     [Fact]
