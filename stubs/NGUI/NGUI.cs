@@ -20,10 +20,7 @@ public class UISprite : UIWidget
     public string spriteName;
 }
 
-public class UIPanel : MonoBehaviour
-{
-    public float alpha = 1;
-}
+public class UIPanel : MonoBehaviour { }
 
 public class EventDelegate
 {

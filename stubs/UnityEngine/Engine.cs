@@ -315,7 +315,6 @@ namespace UnityEngine
                 if (c is T t && !c.destroyed && c.gameObject.activeInHierarchy) yield return t;
         }
 
-        internal static void ClearTouching(Func<(Collider, Collider), bool> stale) { touching.RemoveWhere(p => stale(p)); }
         internal static HashSet<(Collider, Collider)> Touching { get { return touching; } }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine
 
     public class AnimationState
     {
-        public string name;
         public float length = Animation.clipLength;
     }
 
@@ -64,9 +63,9 @@ namespace UnityEngine
         public const float clipLength = 1f;
         public string clip = "default";
         float playingUntil = -1;
-        public string playing;
+        string playing;
 
-        public AnimationState this[string clipName] { get { return new AnimationState { name = clipName }; } }
+        public AnimationState this[string clipName] { get { return new AnimationState(); } }
         public bool isPlaying { get { return Time.time < playingUntil; } }
 
         public bool Play() { return Play(clip); }
@@ -160,8 +159,7 @@ namespace UnityEngine
     public class RenderTexture : Object
     {
         public static RenderTexture active;
-        public int width, height;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     /// <summary>A pinhole camera: projection only, nothing is drawn.</summary>
