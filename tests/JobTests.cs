@@ -480,8 +480,9 @@ public class JobTests
 
         Player.getHurt(200);
         Do("wait 1");
-        foreach (string board in new[] { "survival", "kills", "eaten", "coins" })
-            Assert.True(Social.scores.ContainsKey("com.PrileZo.PredatorSimulator.leaderboard." + board));
+        GameCenterController gc = GameCenterController.instance;
+        foreach (string board in new[] { gc.survivalLeaderBoardId, gc.killsLeaderBoardId, gc.eatenLeaderBoardId, gc.coinsLeaderBoardId })
+            Assert.True(Social.scores.ContainsKey(board));
     }
 
     [Fact]
