@@ -478,11 +478,13 @@ public class JobTests
         Assert.Equal(100, Data.totalKills.hipster);
         Assert.Equal(100f, GameCenterController.instance.GetAchievementProgress("citycleaner"));
 
+        Social.scores.Clear();
         Player.getHurt(200);
         Do("wait 1");
         GameCenterController gc = GameCenterController.instance;
         foreach (string board in new[] { gc.survivalLeaderBoardId, gc.killsLeaderBoardId, gc.eatenLeaderBoardId, gc.coinsLeaderBoardId })
             Assert.True(Social.scores.ContainsKey(board));
+        Assert.Equal(1, Social.scores[gc.killsLeaderBoardId]);
     }
 
     [Fact]
