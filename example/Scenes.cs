@@ -402,7 +402,6 @@ public static class Scenes
     {
         Transform root = Obj("UI Root").transform;
         GameUiController ui = root.gameObject.AddComponent<GameUiController>();
-        GameUiController u = ui;
         ui.tapSound = Clip("tap", 0.2f); ui.pauseSound = Clip("pause", 0.3f); ui.errorSound = Clip("error", 0.3f);
         ui.diamondCollectedSound = Clip("diamond_collected"); ui.starCollectedSound = Clip("star_collected"); ui.tipsCollectedSound = Clip("tips");
         ui.playerDeathSound = Clip("player_death", 2); ui.itemBoughtSound = Clip("item_bought");
@@ -425,22 +424,22 @@ public static class Scenes
         // The dock.
         ui.dockPanel = Sprite("Dock", root);
         Transform dock = ui.dockPanel.transform;
-        ui.playButton = Button("PlayButton", dock, u.GoToPlay);
-        ui.storeButton = Button("StoreButton", dock, u.GoToStore);
-        ui.missionsButton = Button("MissionsButton", dock, u.GoToMissions);
-        ui.charactersButton = Button("CharactersButton", dock, u.GoToCharacters);
-        ui.skillsButton = Button("SkillsButton", dock, u.GoToSkills);
-        ui.settingsButton = Button("SettingsButton", dock, u.GoToSettings);
+        ui.playButton = Button("PlayButton", dock, ui.GoToPlay);
+        ui.storeButton = Button("StoreButton", dock, ui.GoToStore);
+        ui.missionsButton = Button("MissionsButton", dock, ui.GoToMissions);
+        ui.charactersButton = Button("CharactersButton", dock, ui.GoToCharacters);
+        ui.skillsButton = Button("SkillsButton", dock, ui.GoToSkills);
+        ui.settingsButton = Button("SettingsButton", dock, ui.GoToSettings);
 
         // Start screen.
         Transform start = ui.startPanel.transform;
-        Button("StartButton", start, u.GoToPause);
-        ui.achievementsButton = Button("AchievementsButton", start, u.OpenAchievements);
-        ui.leaderboardsButton = Button("LeaderboardsButton", start, u.OpenLeaderboards);
+        Button("StartButton", start, ui.GoToPause);
+        ui.achievementsButton = Button("AchievementsButton", start, ui.OpenAchievements);
+        ui.leaderboardsButton = Button("LeaderboardsButton", start, ui.OpenLeaderboards);
         ui.DockScreenshotButton = Button("DockScreenshotButton", start, () => TakeScreenshot.instance.SnapScreenshot());
         ui.DockScreenshotButton.gameObject.AddComponent<ScreenshotButton>();
         ads.showAdButton_startWindow = Button("AdButton", start, ads.AdButtonClicked).transform;
-        UIButton rate = Button("RateButton", start, u.MailTo);
+        UIButton rate = Button("RateButton", start, ui.MailTo);
         UISprite flag = Sprite("RateFlag", rate.transform);
         Label("RateFlagLabel", flag.transform);
         rate.gameObject.AddComponent<ButtonFlag>().buttonFlag = flag;
@@ -448,7 +447,7 @@ public static class Scenes
 
         // HUD.
         Transform hud = ui.hudPanel.transform;
-        Button("PauseButton", hud, u.GoToPause);
+        Button("PauseButton", hud, ui.GoToPause);
         ui.HudScreenshotButton = Button("HudScreenshotButton", hud, () => TakeScreenshot.instance.SnapScreenshot());
         timeLabel = Label("TimeLabel", hud, "00:00");
         ui.healthBar = Add<UISlider>("HealthBar", hud);
@@ -492,8 +491,8 @@ public static class Scenes
         marker.gameObject.tag = "MissionIndicator";
         ui.targetMarkerPrefab = marker;
         ui.fishData = new FishData();
-        Button("MenuScreenButton", root, () => u.SetMainMenu(GameUiController.MenuState._Menu));
-        Button("InGameMenuButton", root, () => u.ActivateIgMenu(MessageBoard.MessageBoardType.Information));
+        Button("MenuScreenButton", root, () => ui.SetMainMenu(GameUiController.MenuState._Menu));
+        Button("InGameMenuButton", root, () => ui.ActivateIgMenu(MessageBoard.MessageBoardType.Information));
 
         // Settings with the social links and the developer panel.
         Transform settings = ui.settingsPanel.transform;
@@ -504,14 +503,14 @@ public static class Scenes
         settingsView.shadowToggler = Add<UIToggle>("ShadowToggle", settings);
         settingsView.tutorialToggler = Add<UIToggle>("TutorialToggle", settings);
         ui.optionsMenu = settingsView;
-        Button("MailButton", settings, u.MailTo);
-        Button("TwitterButton", settings, u.GoToTwitter);
-        Button("FacebookButton", settings, u.GoToFacebook);
-        Button("DeveloperButton", settings, u.ShowDeveloperPanel);
+        Button("MailButton", settings, ui.MailTo);
+        Button("TwitterButton", settings, ui.GoToTwitter);
+        Button("FacebookButton", settings, ui.GoToFacebook);
+        Button("DeveloperButton", settings, ui.ShowDeveloperPanel);
         Transform developer = ui.developerPanel.transform;
-        Button("HideDeveloperButton", developer, u.HideDeveloperPanel);
-        Button("ResetAchievementsButton", developer, u.ResetAchievements);
-        Button("CompleteNextAchievementButton", developer, u.CompleteNextAchievement);
+        Button("HideDeveloperButton", developer, ui.HideDeveloperPanel);
+        Button("ResetAchievementsButton", developer, ui.ResetAchievements);
+        Button("CompleteNextAchievementButton", developer, ui.CompleteNextAchievement);
         Button("ResetPrefsButton", developer, () => GameSystem.instance.GameDB.ResetPlayerPrefs());
         Button("DeleteSavesButton", developer, () => GameSystem.instance.GameDB.DeleteSaveGames());
         ui.developerPanel.gameObject.SetActive(false);
@@ -530,10 +529,10 @@ public static class Scenes
         box.tipsRewardFx = Fx("TipsRewardFX", box.transform);
         card.rewardBox = box;
         ui.retryMenu = card;
-        Button("RestartButton", retry, u.GoToRestart);
-        Button("ContinueButton", retry, u.GoToContinue);
-        ui.rewardButton = Button("RewardButton", retry, u.GetHeadstartReward);
-        ui.tipsButton = Button("TipsButton", retry, u.GetRandomTips);
+        Button("RestartButton", retry, ui.GoToRestart);
+        Button("ContinueButton", retry, ui.GoToContinue);
+        ui.rewardButton = Button("RewardButton", retry, ui.GetHeadstartReward);
+        ui.tipsButton = Button("TipsButton", retry, ui.GetRandomTips);
         ads.showAdButton_retryWindow = Button("RewardAdButton", retry, ads.RewardButtonClicked).transform;
 
         // Message board.
@@ -542,7 +541,7 @@ public static class Scenes
         messages.messageDesc = Label("MessageText", board);
         messages.messageIcon = Sprite("MessageIcon", board);
         ui.msgBoard = messages;
-        Button("MessageOkButton", board, u.GoToPlay);
+        Button("MessageOkButton", board, ui.GoToPlay);
 
         BuildMissions(ui);
         skills = BuildSkills(ui.skillsPanel.transform);
