@@ -14,7 +14,12 @@ public static class Host
         Engine.Step();
     }
 
-    static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name, true); }
+    static KeyCode Key(string name)
+    {
+        KeyCode key;
+        if (!Enum.TryParse(name, true, out key)) throw new FormatException("No key named " + name);
+        return key;
+    }
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     /// <summary>Runs one command; false once it is "quit".</summary>
@@ -22,24 +27,35 @@ public static class Host
     {
         string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#")) return true;
-        switch (w[0])
+        try
         {
-            case "wait": Engine.Run(Number(w[1])); break;
-            case "hold":
-                Input.SetKey(Key(w[1]), true);
-                Engine.Run(Number(w[2]));
-                Input.SetKey(Key(w[1]), false);
-                Engine.Step();
-                break;
-            case "press": Press(Key(w[1])); break;
-            case "mouse": Input.MoveMouse(Number(w[1]), Number(w[2])); Engine.Step(); break;
-            case "click": Click(w[1]); break;
-            case "tap": Tap(w[1]); break;
-            case "screen": Console.Write(Screen()); break;
-            case "quit": return false;
-            default: Console.WriteLine("Unknown command: " + line); break;
+            switch (w[0])
+            {
+                case "wait": Engine.Run(Number(w[1])); break;
+                case "hold": Hold(Array.ConvertAll(w[1].Split('+'), Key), Number(w[2])); break;
+                case "press": Press(Key(w[1])); break;
+                case "mouse": Input.MoveMouse(Number(w[1]), Number(w[2])); Engine.Step(); break;
+                case "click": Click(w[1]); break;
+                case "tap": Tap(w[1]); break;
+                case "screen": Console.Write(Screen()); break;
+                case "quit": return false;
+                default: Console.WriteLine("Unknown command: " + line); break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+        {
+            Console.WriteLine("Unknown command: " + line);
         }
         return true;
+    }
+
+    /// <summary>Holds the keys together (e.g. W+LeftShift) for the given seconds.</summary>
+    static void Hold(KeyCode[] keys, float seconds)
+    {
+        foreach (KeyCode key in keys) Input.SetKey(key, true);
+        Engine.Run(seconds);
+        foreach (KeyCode key in keys) Input.SetKey(key, false);
+        Engine.Step();
     }
 
     static void Press(KeyCode key)

@@ -97,13 +97,11 @@ public static class Scenes
         Transform prefabs = Obj("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
 
-        // The world first: player, camera, NPC prefabs and the town.
+        // The world first: player, camera and NPC prefabs.
         PlayerController player = BuildPlayer();
         Camera uiCam = Add<Camera>("UI Camera", null);
         PlayerCamera playerCam = BuildCameras(player, uiCam);
         List<GameObject> npcPrefabs = BuildNpcPrefabs(prefabs);
-        List<PointOfInterest> npcPoints, animalPoints;
-        BuildTown(npcPrefabs, out npcPoints, out animalPoints);
 
         // The services and databases.
         AdController ads = Add<AdController>("ADController", null);
@@ -122,6 +120,10 @@ public static class Scenes
 
         // The UI.
         GameUiController ui = BuildUi(player, ads, prefabs, npcPrefabs, out TutorialController tutorials, out UpgradeItem[] skills, out Transform characterGrid, out UILabel timeLabel);
+
+        // The town after the UI, so the notification slides have started before the townsfolk speak.
+        List<PointOfInterest> npcPoints, animalPoints;
+        BuildTown(npcPrefabs, out npcPoints, out animalPoints);
 
         // The object tagged "GameSystem" comes last, so its Start opens the start screen after the others have started.
         GameObject system = Obj("GameSystem");
@@ -206,6 +208,7 @@ public static class Scenes
         TakeScreenshot shots = main.AddComponent<TakeScreenshot>();
         foreach (TakeScreenshot s in new[] { flyShots, shots })
         {
+            s.autoActionCamera = true;
             s.shutterSound = Clip("shutter", 0.5f);
             s.shutterScreen = Obj("ShutterScreen", s.transform);
             s.viewFinder = Obj("ViewFinder", s.transform);
@@ -269,8 +272,10 @@ public static class Scenes
             p.hitGroundSounds = new[] { Clip("body_thud") };
             p.seeLayer = 1 << 8;
             p.reactionAnims = new string[0];
+            p.canSpeak = type == People.PeopleType.Tourist || armed;
             if (armed)
             {
+                p.NPC_class = People._npcClass.Enemy;
                 p.hasGun = true;
                 GameObject gun = Obj("Gun", character, 0.3f, 1, 0.3f);
                 Rigidbody gunBody = gun.AddComponent<Rigidbody>();
@@ -338,12 +343,14 @@ public static class Scenes
             trap.AddComponent<PredatorTrap>().trapDuration = 15;
         }
 
-        LocationChanger uncharted = Add<LocationChanger>("UnchartedGate", null, -20, 0, 0);
-        uncharted.setLocation = GameSystem.playerLocation.Uncharted;
-        Sphere(uncharted.gameObject, 1.5f, true);
-        LocationChanger community = Add<LocationChanger>("CommunityGate", null, 0, 0, -30);
-        community.setLocation = GameSystem.playerLocation.Community;
-        Sphere(community.gameObject, 1.5f, true);
+        // The Town gate stands on the way back from the community area.
+        foreach ((string name, GameSystem.playerLocation location, float x, float z) in new[] { ("UnchartedGate", GameSystem.playerLocation.Uncharted, -20f, 0f),
+            ("CommunityGate", GameSystem.playerLocation.Community, 0f, -30f), ("TownGate", GameSystem.playerLocation.Town, 0f, -25f) })
+        {
+            LocationChanger gate = Add<LocationChanger>(name, null, x, 0, z);
+            gate.setLocation = location;
+            Sphere(gate.gameObject, 1.5f, true);
+        }
 
         MessagePoint cave = Add<MessagePoint>("CaveBlock", null, 0, 0, -6);
         cave.messageType = MessageBoard.MessageBoardType.CaveBlock;
@@ -414,6 +421,8 @@ public static class Scenes
         ui.hudPanel = Panel("HudPanel", root);
         ui.missionsPanel = Panel("MissionsPanel", root);
         ui.charactersPanel = Panel("CharactersPanel", root);
+        // Closed until first opened, so the cards are filled after the save is loaded.
+        ui.charactersPanel.gameObject.SetActive(false);
         ui.skillsPanel = Panel("SkillsPanel", root);
         ui.storePanel = Panel("StorePanel", root);
         ui.settingsPanel = Panel("SettingsPanel", root);
@@ -457,7 +466,7 @@ public static class Scenes
         ui.coinsLabel.gameObject.AddComponent<CountCoinsEffect>();
         ui.diamondsLabel = Label("DiamondsLabel", hud, "0");
         ui.diamondsLabel.gameObject.AddComponent<CountDiamondsEffect>();
-        ui.roarReminder = Obj("RoarReminder", hud);
+        ui.roarReminder = Label("RoarReminder", hud, "Roar!").gameObject;
         ui.fishScorePanel = Obj("FishScorePanel", hud);
         ui.fishScorePanel.AddComponent<FishCountEffect>();
         ui.fishScoreValue = Label("FishScoreValue", ui.fishScorePanel.transform, "0");
@@ -650,7 +659,7 @@ public static class Scenes
             item.itemDesc = "Improves " + names[i] + ".";
             item.itemBasePrice = 100;
             item.itemLevelCap = 5;
-            item.isAvailable = true;
+            item.isAvailable = i != 2;
             item.isLocked = i == 5;
             item.itemUnlockPrice = 20;
             item.incrementFactor = 10;
@@ -666,6 +675,10 @@ public static class Scenes
             Fx("UnlockFX", item.transform);
             items[i] = item;
         }
+        // StaminaRegen opens once StaminaDecay is maxed out, through the link between them.
+        items[1].connectedSkill = items[2];
+        items[1].connectorLink = Sprite("ConnectorLink", items[1].transform);
+        items[1].connectorLink.gameObject.SetActive(false);
         items[0].healthDecay = -10;
         items[1].staminaDecay = -10;
         items[2].staminaRecharge = 20;
@@ -725,7 +738,7 @@ public static class Scenes
             card.characterSpawnLevel = Label("CardLevel_" + type, card.transform);
             card.characterReward = Label("CardReward_" + type, card.transform);
             card.characterIcon = Sprite("CardIcon_" + type, card.transform, true);
-            card.spawnLevelTag = Obj("CardLevelTag_" + type, card.transform);
+            card.spawnLevelTag = Label("CardLevelTag_" + type, card.transform, "Spawns at level").gameObject;
             card.unlockPrice = 30;
             UIButton unlock = Button("Unlock_" + type, card.transform, null);
             card.unlockButton = unlock.gameObject.AddComponent<UnlockCharacterButton>();

@@ -89,6 +89,8 @@ public class GameSystem : MonoBehaviour
 	void Start()
 	{
 		AdController.instance.Init();
+		// GameData's Start has loaded any saved settings by now; the panel shows them or the defaults.
+		GameUiController.instance.SyncSettingsUI(SystemSettings);
 		GameUiController.instance.GoToStart();
 		PlayMenuMusic();
 	}
@@ -132,6 +134,8 @@ public class GameSystem : MonoBehaviour
 
 		if (tutorialSystem.isShowing)
 			tutorialSystem.tutorialInterrupted();
+		// The tutorial overlay is part of the round: its timers rest until the round goes on.
+		tutorialSystem.gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -139,6 +143,7 @@ public class GameSystem : MonoBehaviour
 	/// </summary>
 	public void ResumeGame()
 	{
+		tutorialSystem.gameObject.SetActive(true);
 		if (!roundStarted || !_player.isAlive)
 			StartNewRound();
 
@@ -156,6 +161,7 @@ public class GameSystem : MonoBehaviour
 		roundStarted = true;
 
 		_player.ResetPlayer();
+		SetPlayerLocation(playerLocation.Town);
 		playTime = 0;
 		kills = 0;
 		eaten = 0;
@@ -167,10 +173,11 @@ public class GameSystem : MonoBehaviour
 		population.syncCurrentThreatLevelChart(currentThreatLevel);
 		MissionsList.instance.ResetMissions();
 
-		// The head start won on the last retry screen is paid once, at the start of this round.
+		// The head start won on the last retry screen is paid once, at the start of this round, to
+		// the balance only: it is not earned in this round's score.
 		if (headStartCoins > 0)
 		{
-			increaseMoney(headStartCoins);
+			GameDB.moneyBalance += headStartCoins;
 			headStartCoins = 0;
 		}
 
@@ -304,6 +311,9 @@ public class GameSystem : MonoBehaviour
 		SaveGameStats();
 	}
 
+	/// <summary>
+	/// Coins earned in play: they count toward this round's score as well as the balance.
+	/// </summary>
 	public void increaseMoney(int amount)
 	{
 		money += amount;

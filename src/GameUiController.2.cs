@@ -114,6 +114,7 @@ public partial class GameUiController : MonoBehaviour
         diamondCountEffect = diamondsLabel.GetComponent<CountDiamondsEffect>();
         fishCountEffect = fishScorePanel.GetComponent<FishCountEffect>();
         notPanel = notWindow.GetComponent<NotificationWindow>();
+        updateRoarReminder();
 
         // FindTarget(false) spawns a fresh marker from the prefab; the returned transform is not
         // kept here.

@@ -225,6 +225,8 @@ public partial class GameUiController : MonoBehaviour
 		
         //Set the rank of the player
         scorecard.rankName.text = GameSystem.instance.predatorRank;
+        // EndRound has computed the rank before the retry screen opens, so it shows once set.
+        NGUITools.SetActive(scorecard.rankName.gameObject, !string.IsNullOrEmpty(scorecard.rankName.text));
 
         //Set timeCount & killCount
 		scorecard.timeCount.text = GameSystem.instance.timeCount.text;

@@ -112,7 +112,8 @@ public class MarketUiController : MonoBehaviour
 		StoreItem boughtItem = _selectedItem;
 		payments.Purchase(boughtItem, (receipt, price) => {
 			LockScreen(false);
-			_system.increaseMoney(boughtItem.coinsAmount);
+			// Bought coins go to the balance, not to the round's score.
+			_system.GameDB.moneyBalance += boughtItem.coinsAmount;
 			_system.increaseDiamond(boughtItem.diamondsAmount);
 			_system.GameDB.itemsBought++;
 			boughtItem.itemPurchased();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class MissionNotificationSlide : MonoBehaviour {
 	public bool isActive = false;
@@ -95,6 +96,15 @@ public class MissionNotificationSlide : MonoBehaviour {
 		}
 		
 		_anim.Play("mission_notification_slideIn");
+		StopCoroutine("delayedMinimize");
+		StartCoroutine("delayedMinimize", duration);
+	}
+
+	IEnumerator delayedMinimize(float delay){
+		yield return new WaitForSeconds(delay);
+		// A slide closed in the meantime stays closed.
+		if(currentSlideState == SlideState.Open)
+			minimizeSlide();
 	}
 
 	public void minimizeSlide(){

@@ -162,6 +162,11 @@ public class MissionNotifications : MonoBehaviour {
 		item.showDuration = duration;
 		item.linkedMission = linkedMission;
 
+		// The mission's row shows the same icon as its slide.
+		MissionItem row = MissionsList.instance.missionRows.Find(r => r.skipButton.targetMission == linkedMission);
+		if(row)
+			row.iconSprite.spriteName = item.iconName;
+
 		NotificationsList.Add(item);
 
 		// Checks right away so the item shows at once if a slide is free.

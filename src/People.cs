@@ -1103,6 +1103,13 @@ public class People : MonoBehaviour
 
             if (isAlive)
             {
+                // The pause stopped the gun's cooldown, the look delay and the next choice at a
+                // point; what they were waiting for is given back here.
+                canShoot = true;
+                canRayCastLook = true;
+                if (isReacting)
+                    getNewObjective();
+
                 _anim.enabled = true;
                 _anim.Play();
 

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Only holds references to the settings widgets; Start does nothing.
+/// Holds the settings widgets. While the panel is open, a change the player makes to them becomes
+/// GameSystem.SystemSettings and is saved; the volume bar is not one of the saved settings.
 /// </summary>
 public class SettingsPanel : MonoBehaviour
 {
@@ -15,5 +16,14 @@ public class SettingsPanel : MonoBehaviour
 	// Use this for initialization
 	void Start () {
 	
+	}
+
+	void Update () {
+		UserData.SystemInfo shown = new UserData.SystemInfo { blood_gore = bloodToggler.value, shadows = shadowToggler.value,
+			aimSensitivity = aimingBar.value, showTutorials = tutorialToggler.value };
+		if (!shown.Equals(GameSystem.instance.SystemSettings)) {
+			GameSystem.instance.SystemSettings = shown;
+			GameSystem.instance.SaveGameStats();
+		}
 	}
 }

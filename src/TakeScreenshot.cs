@@ -145,12 +145,15 @@ public class TakeScreenshot : MonoBehaviour {
 
         if (isMobile)
         { 
-            StartCoroutine(PostScreenshot());
+            yield return StartCoroutine(PostScreenshot());
         }
         else
         {
-            StartCoroutine(ScreenshotEncode());
+            yield return StartCoroutine(ScreenshotEncode());
         }
+
+        // The shot was taken from the round, so the player goes back to it.
+        GameUiController.instance.GoToPlay();
     }
     
     public void InstaScreenshot()
@@ -238,6 +241,7 @@ public class TakeScreenshot : MonoBehaviour {
         count++;
 
         DestroyObject(texture);
+        ResetView();
 
     }
 

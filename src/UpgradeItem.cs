@@ -188,6 +188,10 @@ public class UpgradeItem : MonoBehaviour {
 			unlockEffect.Play();
 		}
 		isLocked=false;
+		if (itemType==ItemIndex.roar){
+			ApplicationModel.player.roarUnlocked=true;
+			GameUiController.instance.updateRoarReminder();
+		}
 	}
 
 }

@@ -46,12 +46,7 @@ public class JobTests
         Assert.True(Shown(Ui.startPanel));
         Assert.True(Player.isPaused);
 
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try { Do("click RateButton"); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("OpenURL: mailto:support@example.com", output.ToString());
+        Assert.Contains("OpenURL: mailto:support@example.com", Printed("click RateButton"));
 
         Do("click MenuScreenButton");
         Assert.True(Shown(Ui.mainMenu));
@@ -75,6 +70,7 @@ public class JobTests
         Assert.Equal(3, Data.diamondBalance - kill.rewardDiamonds);
         Assert.Equal(30, Game.money - kill.rewardCoins);
         Assert.True(Game.currentThreatLevel > 0 || Game.threatLevelProgress > 0);
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(Application.dataPath, "..", "Screenshots"), "*.png"));
 
         Do("tap RootBone");
         Assert.True(Npc("Citizen1").GetComponent<NpcFlasher>().IsFlashing);
@@ -105,7 +101,9 @@ public class JobTests
     [Fact]
     public void RoarOpensCavesOnlyWithTheRoarSkill()
     {
+        ApplicationModel.player.roarUnlocked = false;
         Round();
+        Assert.False(Ui.roarReminder.activeSelf);
         Do("hold S 1.5");
         Assert.True(Shown(Ui.messageBoardPanel));
         Assert.Equal("Only a true roar opens this cave.", Ui.msgBoard.messageDesc.text);
@@ -120,6 +118,12 @@ public class JobTests
         Do("click PlayButton", "hold R 0.2", "wait 2");
         Assert.False(Npc("Citizen4").isAlive);
         Assert.False(Npc("Citizen5").isAlive);
+        Assert.True(Ui.roarReminder.activeInHierarchy);
+
+        // A new start of the program reads the unlock from the save.
+        ApplicationModel.player.roarUnlocked = false;
+        Load(Folder);
+        Assert.True(Ui.roarReminder.activeSelf);
     }
 
     [Fact]
@@ -128,6 +132,9 @@ public class JobTests
         Round();
         Do("hold W 5");
         float health = Player.health;
+        for (int i = 0; i < 10 && !Npc("Watchman").isShooting; i++) Do("wait 0.5");
+        // A pause must not leave the gun blocked.
+        Do("click PauseButton", "click PlayButton");
         for (int i = 0; i < 60 && Player.isAlive; i++) Do("wait 1");
 
         Assert.True(Npc("Watchman").isShooting || !Player.isAlive);
@@ -178,6 +185,7 @@ public class JobTests
         Do("wait 3");
         RetryPanel card = Ui.retryMenu;
         Assert.True(Shown(card));
+        Assert.True(Shown(card.rankName));
         Assert.NotEmpty(card.rankName.text);
         Assert.Equal(Game.timeCount.text, card.timeCount.text);
         Assert.Equal("3", card.killCount.text);
@@ -200,12 +208,16 @@ public class JobTests
         Assert.Equal(1, Data.hasContinued);
         Assert.Equal(3, Game.kills);
 
+        // The head start (what RewardButton gives when the roll shows it) goes to the balance only.
         Player.getHurt(200);
-        int headStart = Game.headStartCoins;
-        Do("wait 3", "click RestartButton", "wait 0.5");
+        Do("wait 3");
+        Ui.GetHeadstartReward();
+        int headStart = Game.headStartCoins, coins = Data.moneyBalance;
+        Do("click RestartButton", "wait 0.5");
         Assert.True(Player.isAlive);
         Assert.Equal(0, Game.kills);
-        Assert.Equal(headStart, Game.money);
+        Assert.Equal(0, Game.money);
+        Assert.Equal(coins + headStart, Data.moneyBalance);
         Assert.True(Game.playTime < 1);
         Assert.Equal(1, Data.hasRestarted);
     }
@@ -222,6 +234,14 @@ public class JobTests
         MissionItem row = MissionsList.instance.missionRows[0];
         Assert.Equal(first.description, row.descLabel.text);
         Assert.Equal(first, row.skipButton.targetMission);
+        Assert.NotNull(row.iconSprite.spriteName);
+        Assert.Equal(slide.notifIcon.spriteName, row.iconSprite.spriteName);
+
+        slide.showSlide(1);
+        Do("wait 1.1");
+        Assert.Equal(MissionNotificationSlide.SlideState.Minimized, slide.currentSlideState);
+        Do("wait 1", "click MissionSlide1");
+        Assert.Equal(MissionNotificationSlide.SlideState.Open, slide.currentSlideState);
 
         int coins = Data.moneyBalance;
         Do("press Mouse0", "wait 1");
@@ -231,7 +251,8 @@ public class JobTests
         Assert.True(Data.moneyBalance >= coins + first.rewardCoins);
 
         Do("wait 4");
-        Mission second = MissionsList.instance.activeMissions.Last();
+        // The mission that came next after the first one.
+        Mission second = MissionsList.instance.activeMissions[0];
         Assert.NotEqual(first.preyType, second.preyType);
         Data.diamondBalance = 5;
         Do("click PauseButton", "click MissionsButton", "click SkipMission" + (MissionsList.instance.missionRows.FindIndex(r => r.skipButton.targetMission == second) + 1));
@@ -276,8 +297,9 @@ public class JobTests
     public void AnArmedTrapKillsThePlayer()
     {
         Round();
-        Do("wait 0.5");
+        // A trap near the player is armed once per trap interval of the clock.
         PredatorTrap trap = Find<PredatorTrap>("Trap");
+        for (int i = 0; i < 25 && !trap.isActive; i++) Do("wait 1");
         Assert.True(trap.isActive);
         Do("hold D 1.5", "hold S 1.5", "wait 0.5");
         Assert.False(Player.isAlive);
@@ -300,6 +322,17 @@ public class JobTests
         Do("click BuySkillButton");
         Assert.Equal(1, item.itemLevel);
         Assert.Equal(50, Data.moneyBalance);
+
+        // StaminaRegen waits until StaminaDecay, the skill before it, is maxed out.
+        Do("click Skill_StaminaRegen");
+        Assert.Equal("Unlock previous skills first", Find<SkillsUiController>("SkillsPanel").skillsItemPerks.text);
+        Assert.Null(GameObject.Find("BuySkillButton"));
+        Data.moneyBalance = 1000;
+        Do("click Skill_StaminaDecay");
+        for (int i = 0; i < 5; i++) Do("click BuySkillButton");
+        Assert.True(Data.staminaDecay.isMaxedOut);
+        Do("click Skill_StaminaRegen", "click BuySkillButton");
+        Assert.Equal(1, Data.staminaRegen.itemLevel);
 
         Data.diamondBalance = 25;
         Do("click Skill_Roar");
@@ -330,6 +363,7 @@ public class JobTests
         Assert.Contains(People.PeopleType.Cowboy, GameObject.FindWithTag("GameSystem").GetComponent<PopulationController>().AvailableCharacters);
         Do("click CharactersButton", "wait 0.1");
         Assert.Null(GameObject.Find("Unlock_Cowboy"));
+        Assert.NotNull(GameObject.Find("CardLevelTag_Cowboy"));
     }
 
     [Fact]
@@ -350,6 +384,7 @@ public class JobTests
         try { Do("click StoreItem_Bundle", "click BuyStoreItemButton"); }
         finally { StoreService.PayForTest(false); }
         Assert.Equal(coins + 5000, Data.moneyBalance);
+        Assert.Equal(0, Game.money);
         Assert.Equal(50, Data.diamondBalance);
         Assert.Equal(1, Data.itemsBought);
         Assert.Contains(UnityAnalytics.sent, e => e.StartsWith("Transaction com.example.predator.store.bundle 4.99"));
@@ -359,7 +394,8 @@ public class JobTests
     public void AdButtonShowsAfterCooldownAndPays()
     {
         Load();
-        Do("wait 0.5");
+        // The first ad waits one cooldown after the start.
+        Do("wait 15");
         Assert.True(GameObject.Find("AdButton") != null);
         Do("click AdButton", "wait 0.5");
         Assert.InRange(Data.diamondBalance, 5, 9);
@@ -399,22 +435,30 @@ public class JobTests
     }
 
     [Fact]
-    public void SavedSettingsAppearInTheSettingsPanel()
+    public void SettingsAreShownChangedSavedAndApplied()
     {
         Load();
-        UserData saved = new UserData();
-        saved.GameStats.unlockedCharacters = new People.PeopleType[0];
-        saved.SystemSettings = new UserData.SystemInfo { blood_gore = false, shadows = true, aimSensitivity = 0.8f, showTutorials = false };
-        FileFunctions.Save<UserData>(Path.Combine(Application.persistentDataPath, "GameData.txt"), saved);
+        Do("click SettingsButton");
+        SettingsPanel panel = Ui.optionsMenu;
+        Assert.True(panel.bloodToggler.value && panel.shadowToggler.value && panel.tutorialToggler.value);
+        Assert.Equal(0.5f, panel.aimingBar.value);
+
+        Do("click BloodToggle", "click TutorialToggle");
+        panel.aimingBar.value = 0.8f;
+        Do("wait 0.1");
+        Assert.False(Game.blood_and_gore);
+        UserData saved = FileFunctions.Load<UserData>(Path.Combine(Application.persistentDataPath, "GameData.txt"));
+        Assert.Equal(new UserData.SystemInfo { blood_gore = false, shadows = true, aimSensitivity = 0.8f, showTutorials = false }, saved.SystemSettings);
 
         Load(Folder);
         Do("click SettingsButton");
-        SettingsPanel panel = Ui.optionsMenu;
-        Assert.False(panel.bloodToggler.value);
-        Assert.True(panel.shadowToggler.value);
+        panel = Ui.optionsMenu;
+        Assert.False(panel.bloodToggler.value || panel.tutorialToggler.value);
         Assert.Equal(0.8f, panel.aimingBar.value);
-        Assert.False(panel.tutorialToggler.value);
-        Assert.False(Game.blood_and_gore);
+        Do("click PlayButton", "press Mouse0", "wait 1");
+        Assert.False(Npc("Citizen1").isAlive);
+        Assert.False(Npc("Citizen1").bloodPuddle.isPlaying);
+        Assert.False(Game.tutorialSystem.isShowing);
     }
 
     [Fact]
@@ -428,18 +472,30 @@ public class JobTests
         Assert.False(tutorials.movementTutorial.activeSelf);
         Assert.True(tutorials.sprintTutorial.activeSelf);
 
-        Do("click PauseButton");
-        Assert.False(tutorials.sprintTutorial.activeSelf);
+        // Paused past the skip time, the tutorial rests and comes back where it was.
+        Do("click PauseButton", "wait 31");
+        Assert.False(tutorials.sprintTutorial.activeInHierarchy);
         Do("click PlayButton");
-        Assert.True(tutorials.sprintTutorial.activeSelf);
+        Assert.True(tutorials.sprintTutorial.activeInHierarchy);
+        Assert.True(Shown(Ui.HudScreenshotButton));
+
+        Do("hold W+LeftShift 1");
+        Assert.True(Player.stamina < 90);
+        Do("wait 3.5");
+        Assert.True(tutorials.attackTutorial.activeSelf);
     }
 
     [Fact]
-    public void NotificationsBeyondTheFreeSlidesWait()
+    public void TownsfolkSpeakAndNotesBeyondTheFreeSlidesWait()
     {
         Load();
-        Do("wait 1");
+        Do("wait 7");
         NotificationWindow window = NotificationWindow.instance;
+        Assert.Empty(window.NotificationsList);
+        Assert.Contains(window.messageSlides, s => DialogueDatabase.instance.arrivalDialogues.Contains(s.notifText.text));
+        Assert.Contains(window.messageSlides, s => DialogueDatabase.instance.threatDialogues.Contains(s.notifText.text));
+
+        Do("wait 7");
         for (int i = 1; i <= 3; i++) Game.ShowNotification("Note " + i, "Civilian");
         Assert.All(window.messageSlides, s => Assert.True(s.isActive));
         Assert.Single(window.NotificationsList);
@@ -454,6 +510,10 @@ public class JobTests
     {
         Round();
         Do("click HudScreenshotButton", "wait 2");
+        // After the shot the player is back in the round.
+        Assert.True(Game.isPlaying);
+        Assert.True(Shown(Ui.hudPanel));
+        Assert.False(TakeScreenshot.instance.viewFinder.activeSelf);
         string shared = Path.Combine(Application.persistentDataPath, "Shared");
         string png = Directory.GetFiles(shared, "*.png").Single();
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
@@ -462,6 +522,7 @@ public class JobTests
         Do("press KeypadEnter", "press Mouse2", "wait 2");
         string shots = Path.Combine(Application.dataPath, "..", "Instashots");
         Assert.Single(Directory.GetFiles(shots, "*.png"));
+        Assert.True(Game.isPlaying);
     }
 
     [Fact]
@@ -503,9 +564,26 @@ public class JobTests
     public void EnteringUnchartedLandSetsLocationAndAchievement()
     {
         Round();
-        Do("wait 5", "hold A 5");
+        // NPCs that come and go on a long walk get their Start before any trigger message.
+        Assert.DoesNotContain("Exception", Printed("wait 5", "hold A 5"));
         Assert.Equal(GameSystem.playerLocation.Uncharted, Game._playerLocation);
         Assert.Equal(100f, GameCenterController.instance.GetAchievementProgress("explorer"));
+
+        // Round the cave to the community gate, back through the Town gate, and in again.
+        Assert.DoesNotContain("Exception", Printed("hold S 7.5", "hold D 5"));
+        Assert.True(Game.isInCommunity);
+        Assert.False(Shown(Ui.hungerBar));
+        Do("hold W 1.5");
+        Assert.Equal(GameSystem.playerLocation.Town, Game._playerLocation);
+        Assert.True(Shown(Ui.hungerBar));
+        Do("hold S 1.5");
+        Assert.True(Game.isInCommunity);
+
+        // A new round starts in town.
+        Player.getHurt(200);
+        Do("wait 3", "click RestartButton");
+        Assert.Equal(GameSystem.playerLocation.Town, Game._playerLocation);
+        Assert.True(Shown(Ui.hungerBar));
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public static class Play
     {
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "predator-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_DATA_ROOT", Folder);
-        UnityEngine.Random.InitState(3);
+        UnityEngine.Random.InitState(4);
         Scenes.Register();
         Application.LoadLevelAsync("MainGame");
         Engine.Step();
@@ -31,6 +31,17 @@ public static class Play
     public static void Do(params string[] commands)
     {
         foreach (string c in commands) Host.Run(c);
+    }
+
+    /// <summary>Runs the commands and returns what they printed.</summary>
+    public static string Printed(params string[] commands)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try { Do(commands); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
     }
 
     public static GameSystem Game { get { return GameSystem.instance; } }

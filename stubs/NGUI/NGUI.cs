@@ -1,6 +1,6 @@
 // Stand-in for the NGUI UI kit: widgets that hold their values (text, sprite, alpha, slider and
-// toggle values), buttons that run their onClick list when tapped while enabled, NGUITools and
-// the alpha tween. Nothing is drawn. Not NGUI's code.
+// toggle values), buttons that run their onClick list when tapped while enabled, toggles that flip
+// when tapped, NGUITools and the alpha tween. Nothing is drawn. Not NGUI's code.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,6 +55,8 @@ public class UISlider : UIProgressBar { }
 public class UIToggle : UIWidget
 {
     public bool value;
+
+    void OnClick() { value = !value; }
 }
 
 public static class NGUITools

@@ -60,17 +60,14 @@ namespace UnityEngine
             frame++;
             Time.time += step;
             Time.deltaTime = step;
-            foreach (Behaviour b in Live())
-                if (!b.started && b.isActiveAndEnabled)
-                {
-                    b.started = true;
-                    if (Send(b, "Start") is IEnumerator e) StartCoroutine((MonoBehaviour)b, e, null);
-                }
+            StartNew();
             foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Send(b, "Update");
             Resume(false);
             foreach (Component c in components.ToArray())
                 if (c is NavMeshAgent a && a.isActiveAndEnabled) a.Move(step);
             foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+            // As in Unity, a behaviour made during this step gets its Start before any physics message.
+            StartNew();
             Physics.Simulate(step);
             Resume(true);
             foreach (Object o in pendingDestroy.ToArray()) Remove(o);
@@ -78,6 +75,16 @@ namespace UnityEngine
             foreach ((string n, AsyncOperation op) in pendingLoads.ToArray()) Load(n, op);
             pendingLoads.Clear();
             Input.EndFrame();
+        }
+
+        static void StartNew()
+        {
+            foreach (Behaviour b in Live())
+                if (!b.started && b.isActiveAndEnabled)
+                {
+                    b.started = true;
+                    if (Send(b, "Start") is IEnumerator e) StartCoroutine((MonoBehaviour)b, e, null);
+                }
         }
 
         static List<Behaviour> Live()
