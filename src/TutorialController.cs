@@ -89,7 +89,9 @@ public class TutorialController : MonoBehaviour
 
     /// <summary>
     /// Completed tutorials are already removed, so this restarts the one at the front. The labels
-    /// are reset because the last completion may have set them to "All complete!".
+    /// are reset because the last completion may have set them to "All complete!". A pause during
+    /// a completion message stopped its delayedDeactivate, so the message is taken down here and,
+    /// after the last tutorial, completion is reported.
     /// </summary>
     public void resumeTutorialSequence()
     {
@@ -98,7 +100,7 @@ public class TutorialController : MonoBehaviour
         thumbsUp.text = "Great!";     
         perfect.text = "Perfect!";
 
-        showTutorial(tutorialsList[0]);
+        deactivateTutorial(skipped.gameObject);
     }
 
     public void tutorialInterrupted()

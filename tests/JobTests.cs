@@ -483,6 +483,18 @@ public class JobTests
         Assert.True(Player.stamina < 90);
         Do("wait 3.5");
         Assert.True(tutorials.attackTutorial.activeSelf);
+
+        // The sprint tutorial times out and skips the rest; a pause while "Skipped" is up ends them.
+        Round();
+        tutorials = Game.tutorialSystem;
+        Do("hold W 0.3", "wait 35");
+        Assert.True(Shown(tutorials.skipped));
+        Do("click PauseButton");
+        Assert.DoesNotContain("Exception", Printed("click PlayButton"));
+        Assert.False(Shown(tutorials.skipped));
+        Load(Folder);
+        Do("click StartButton");
+        Assert.False(Game.tutorialSystem.isShowing);
     }
 
     [Fact]
