@@ -122,7 +122,9 @@ public class AdController : MonoBehaviour {
 			var options = new ShowOptions { pause = true }; 
 			options.resultCallback=(result=>{
 				Debug.Log(result.ToString());
-				GameUiController.instance.GetAdReward(fromRewardButton);
+				// Only an ad watched to the end pays; a skipped or failed one gives nothing.
+				if (result == ShowResult.Finished)
+					GameUiController.instance.GetAdReward(fromRewardButton);
 			});
 
 

@@ -66,7 +66,8 @@ public class Collectable : MonoBehaviour {
 				GameSystem.instance.increaseDiamond(valueCount);
 				break;
 		}
-		if(itemType == CollectableType.Star){
+		// Only a diamond shows one of its variants; a star or boost hides the whole object.
+		if(itemType != CollectableType.Diamond){
 			collectableObject.SetActive(false);
 		} else {
 			activeChild.SetActive(false);

@@ -590,9 +590,9 @@ public class EatList {
 }
 
 /// <summary>
-/// Unlike the kill and eat lists, this class is not marked Serializable, so Unity does not show or
-/// keep it in the inspector.
+/// Serializable like the kill and eat lists, so Unity creates it for a first play with no save.
 /// </summary>
+[System.Serializable]
 public class DestroyList{
     public int car;
     public int fusebox;

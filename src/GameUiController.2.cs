@@ -195,13 +195,13 @@ public partial class GameUiController : MonoBehaviour
 
     /// <summary>
     /// Waits for the label fade-in, then counts up in 28 steps of amount / 28, 15 ms apart.
-    /// finalRewardMoney.text must parse as a plain int at that point.
+    /// finalRewardMoney.text may hold an earlier count with thousands separators.
     /// </summary>
     private IEnumerator finalRewardTimer(int amount, int diamondAmount)
     {
         yield return new WaitForSeconds(finalRewardLabel.GetComponent<TweenAlpha>().duration);
 
-        int last_val = int.Parse(finalRewardMoney.text);
+        int last_val = int.Parse(finalRewardMoney.text, System.Globalization.NumberStyles.AllowThousands);
         int current_val = 0;
         // Integer division drops the remainder: 100 gives 3 per step and adds 84; any amount under
         // 28 gives 0 and skips the loop.
@@ -219,9 +219,8 @@ public partial class GameUiController : MonoBehaviour
         {
             finalRewardImage.GetComponent<TweenAlpha>().ResetToBeginning();
             finalRewardImage.GetComponent<TweenAlpha>().PlayReverse();
-            // The diamond count runs on finalRewardLabel with the same 28-step rule, so that label
-            // must also hold a plain int.
-            last_val = int.Parse(finalRewardLabel.text);
+            // The diamond count runs on finalRewardLabel with the same 28-step rule.
+            last_val = int.Parse(finalRewardLabel.text, System.Globalization.NumberStyles.AllowThousands);
             current_val = 0;
             move_val = diamondAmount / 28;
             while (current_val < move_val * 28)

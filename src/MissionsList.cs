@@ -514,7 +514,8 @@ public class MissionsList : MonoBehaviour {
 			{
 				newMission.missionType = Mission.MissionType.Kill;
 				// Only the very first prey pick is unrestricted. Later picks go through the
-				// exclusion list and can yield None when every prey type is excluded.
+				// exclusion list and can yield None when every prey type is excluded; no mission
+				// is made then, and the next pick is unrestricted again.
 				if (lastPreyType == People.PeopleType.None)
 				    lastPreyType =  preyList[UnityEngine.Random.Range(0, preyList.Count)].GetComponent<People>().preyType;
 				else
@@ -582,6 +583,12 @@ public class MissionsList : MonoBehaviour {
 				newMission.rewardDiamonds = Mathf.RoundToInt((int)(amountCalc/2));
 			}
 			break;
+		}
+
+		// Every prey type was excluded, so no Kill or Eat mission is made this time.
+		if (newMission.preyType == People.PeopleType.None) {
+			isGeneratingMission = false;
+			return;
 		}
 
 		activeMissions.Add(newMission);

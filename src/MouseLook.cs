@@ -102,9 +102,11 @@ public class MouseLook : MonoBehaviour {
 
         //Stop updating the script entirely if the camera is disabled
         if (!cam.enabled)
+        {
+            // The cursor is free while the fly camera is off and stays locked while it flies.
+            Cursor.lockState = CursorLockMode.None;
             return;
-
-        Cursor.lockState = CursorLockMode.None;
+        }
 
         if (Input.GetKeyUp(KeyCode.RightAlt))
         {

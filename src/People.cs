@@ -405,6 +405,7 @@ public class People : MonoBehaviour
                 if (newPOI.addToInterestedList(this))
                 {
                     _agent.SetDestination(newPOI.transform.position);
+                    _agent.Resume();
 
                     ClearPOI();
                     lastPOI = newPOI;
@@ -419,6 +420,7 @@ public class People : MonoBehaviour
                     _agent.SetDestination(GameSystem.instance.getRandomNpcInterestPoint().transform.position);
                 else
                     _agent.SetDestination(GameSystem.instance.getRandomAnimalInterestPoint().transform.position);
+                _agent.Resume();
 
                 ClearPOI();
                 lastPOI = newPOI;
@@ -560,6 +562,8 @@ public class People : MonoBehaviour
             _agent.Stop();
             _agent.enabled = false;
 
+            // The gun's loop is stopped before the shout, as stopping the source cuts the shout too.
+            stopShooting();
             if (deathShoutSounds.Length > 0)
                 _audio.PlayOneShot(deathShoutSounds[Random.Range(0, deathShoutSounds.Length)]);
 
@@ -641,7 +645,7 @@ public class People : MonoBehaviour
         else
         {
             if (isActiveAndEnabled && !isPaused)
-                StartCoroutine(delayedDeactivation(10));
+                StartCoroutine("delayedDeactivation", 10f);
         }
 
     }
@@ -812,7 +816,7 @@ public class People : MonoBehaviour
         _audio.PlayOneShot(hitGroundSounds[Random.Range(0, hitGroundSounds.Length)]);
     }
 
-    void OnColliderEnter(Collider c)
+    void OnCollisionEnter(Collision c)
     {
         if (c.transform.CompareTag("Citizen") || c.transform.CompareTag("Player"))
         {
@@ -1125,7 +1129,7 @@ public class People : MonoBehaviour
             else
             {
                 if (isActiveAndEnabled && !isPaused)
-                    StartCoroutine(delayedDeactivation(3.0f));
+                    StartCoroutine("delayedDeactivation", 3.0f);
             }
         }
     }
@@ -1248,11 +1252,11 @@ public class People : MonoBehaviour
             case mindState.Hostile:
 
 
-                // The branches below still run on this frame after the mood changes to Normal.
                 if (!_player.isAlive)
                 {
                     stopShooting();
                     changeMood(mindState.Normal);
+                    break;
                 }
 
                 if (canSee && playerDistance < shootDistance && !_player.isEating && !_player.isRoaring)

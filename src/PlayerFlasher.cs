@@ -44,6 +44,7 @@ public class PlayerFlasher : HighlighterController {
     public void StopFlashing()
     {
         if (isFlashing) {
+                StopAllCoroutines();
                 isFlashing = false;
                 h.FlashingOff();
         }
@@ -65,6 +66,7 @@ public class PlayerFlasher : HighlighterController {
         {
             if (isFlashing)
             {
+                StopAllCoroutines();
                 isFlashing = false;
                 h.FlashingOff();
             }

@@ -279,6 +279,7 @@ public class TakeScreenshot : MonoBehaviour {
         yield return 0;
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
 
         if (!File.Exists(Application.dataPath + "/../" + ScreenshotFolder))
         {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Cloud.Analytics;
 using Xunit;
 using static Play;
@@ -152,6 +153,12 @@ public class JobTests
         Do("wait 2");
         People[] town = UnityEngine.Object.FindObjectsOfType<People>().Where(p => p.isAlive).ToArray();
         Assert.Equal(Game.maxPopulation, town.Length);
+        // A passer-by that the player walks up to is scared and runs off.
+        Do("hold W+A 4");
+        People scared = town.First(p => p.mood == People.mindState.Scared);
+        Vector3 at = scared.transform.position;
+        Do("wait 1");
+        Assert.NotEqual(at, scared.transform.position);
 
         Game.maxPopulation = 40;
         Game.increaseThreatLevelProgress(100);
@@ -271,6 +278,14 @@ public class JobTests
         Assert.Equal(1, Game.stars);
         Assert.Equal(1, Data.starCollected);
         Assert.Equal(diamonds + 1, Data.diamondBalance);
+
+        // A boost is hidden when taken and counts as no star.
+        Round();
+        Collectable boost = Find<Collectable>("Star");
+        boost.itemType = Collectable.CollectableType.Boost;
+        Assert.DoesNotContain("Exception", Printed("hold A 2.5"));
+        Assert.False(Shown(boost.collectableObject.transform));
+        Assert.Equal(0, Game.stars);
     }
 
     [Fact]
@@ -402,6 +417,13 @@ public class JobTests
         Assert.Null(GameObject.Find("AdButton"));
         Do("wait 15");
         Assert.NotNull(GameObject.Find("AdButton"));
+
+        // A skipped ad pays nothing.
+        int diamonds = Data.diamondBalance;
+        Advertisement.showResult = ShowResult.Skipped;
+        try { Do("click AdButton", "wait 0.5"); }
+        finally { Advertisement.showResult = ShowResult.Finished; }
+        Assert.Equal(diamonds, Data.diamondBalance);
     }
 
     [Fact]
@@ -605,6 +627,7 @@ public class JobTests
         Camera fly = GameObject.Find("FlyCamera").GetComponent<Camera>();
         Do("press KeypadEnter");
         Assert.True(fly.enabled);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         float z = fly.transform.position.z;
         Do("hold U 1");
         Assert.True(fly.transform.position.z > z + 10);
@@ -613,6 +636,7 @@ public class JobTests
         Assert.True(fly.transform.position.x > x + 10);
         Do("press KeypadEnter");
         Assert.False(fly.enabled);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
     }
 
     [Fact]

@@ -125,6 +125,15 @@ public class RuleTests
         missions.GenerateRandomMissions(1, 0, prey);
         Assert.Equal(2, missions.activeMissions.Count);
         Assert.DoesNotContain(missions.activeMissions, m => m.status == Mission.MissionStatus.Completed);
+
+        // With one prey type left, the second Kill or Eat mission waits instead of hunting nobody.
+        missions.ResetMissions();
+        for (int i = 0; i < 2; i++)
+        {
+            Do("wait 3.1");
+            missions.GenerateRandomMissions(1, 0, prey.GetRange(0, 1));
+        }
+        Assert.DoesNotContain(missions.activeMissions, m => m.preyType == People.PeopleType.None);
     }
 
     [Fact]

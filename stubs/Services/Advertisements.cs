@@ -1,5 +1,5 @@
 // Stand-in for the Unity Ads service: supported everywhere, ready once initialized, and a shown
-// ad is always watched to the end (the callback gets Finished). No ad is fetched or shown.
+// ad ends with showResult (Finished unless a test sets it). No ad is fetched or shown.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,6 +17,7 @@ namespace UnityEngine.Advertisements
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get; private set; }
         public static bool allowPrecache;
+        public static ShowResult showResult = ShowResult.Finished;
 
         public static void Initialize(string appId, bool testMode)
         {
@@ -28,7 +29,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string zoneId, ShowOptions options)
         {
             Console.WriteLine("Ad shown");
-            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+            if (options != null && options.resultCallback != null) options.resultCallback(showResult);
         }
     }
 }

@@ -41,6 +41,7 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
+        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit
