@@ -78,11 +78,11 @@ public class GameCenterController : MonoBehaviour {
 	public string GetAchievementByName(string aName){
 		return achievementPrefix+"."+aName;
 	}
-	public void SubmitIntToLeaderboard(string leaderboardID, long doubleScore){
-		Social.ReportScore(doubleScore, leaderboardID, success => {});
+	public void SubmitIntToLeaderboard(string leaderboardID, long longScore){
+		Social.ReportScore(longScore, leaderboardID, success => {});
 	}
-	public void SubmitFloatToLeaderboard(string leaderboardID, double longScore){
-		Social.ReportScore((long)longScore, leaderboardID, success => {});
+	public void SubmitFloatToLeaderboard(string leaderboardID, double doubleScore){
+		Social.ReportScore((long)doubleScore, leaderboardID, success => {});
 	}
 	public void ShowLeaderBoards(){
 		Social.ShowLeaderboardUI();
