@@ -26,8 +26,6 @@ public class BulletStash : MonoBehaviour
     public Bullet getBullet()
     {
         // Returns the first inactive bullet, or null when all are in use, so callers must check.
-        Bullet targetBullet = bulletStash.Find(b => !(b.isActiveAndEnabled));
-
-        return targetBullet;
+        return bulletStash.Find(b => !(b.isActiveAndEnabled));
     }
 }

@@ -65,7 +65,7 @@ public class Damager : MonoBehaviour {
 				// FX and sound only start once the previous effect has finished; the kill still
 				// counts either way.
 				if(!hitFX.isPlaying){
-					hitFX.transform.position = c.transform.position + new Vector3(0,1,0);
+					hitFX.transform.position = c.transform.position + Vector3.up;
 					hitFX.Play();
 					if(!_audio.isPlaying){
 						_audio.PlayOneShot(hitSounds[Random.Range(0, hitSounds.Length)]);

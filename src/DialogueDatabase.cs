@@ -43,22 +43,19 @@ public class DialogueDatabase : MonoBehaviour {
 	/// </summary>
 	public string getRandomArrivalDialogue(){
 		if (arrivalDialogues.Length<1) Debug.LogError("No arrival dialogues found");
-		int rnd=getFreshDialogue(lastArrivalDialogueID, arrivalDialogues);
-		lastArrivalDialogueID=rnd;
+		lastArrivalDialogueID=getFreshDialogue(lastArrivalDialogueID, arrivalDialogues);
 		return arrivalDialogues[lastArrivalDialogueID];
 
 	}
 	public string getRandomTipsDialogue(){
 		if (tipsDialogues.Length<1) Debug.LogError("No tips found");
-		int rnd=getFreshDialogue(lastTipsDialogueID, tipsDialogues);
-		lastTipsDialogueID=rnd;
+		lastTipsDialogueID=getFreshDialogue(lastTipsDialogueID, tipsDialogues);
 		return tipsDialogues[lastTipsDialogueID];
 
 	}
 	public string getRandomThreatDialogue(){
 		if (threatDialogues.Length<1) Debug.LogError("No threat dialogues found");
-		int rnd=getFreshDialogue(lastThreatDialogueID, threatDialogues);
-		lastThreatDialogueID=rnd;
+		lastThreatDialogueID=getFreshDialogue(lastThreatDialogueID, threatDialogues);
 		return threatDialogues[lastThreatDialogueID];
 
 	}

@@ -62,9 +62,7 @@ public static class FileFunctions
             stream.Position = 0;
 
             var serializer = new XmlSerializer(typeof(T));
-            T returnedValue = serializer.Deserialize(stream) as T;
-
-            return returnedValue;
+            return serializer.Deserialize(stream) as T;
         }
     }
 
@@ -82,12 +80,12 @@ public static class FileFunctions
 
             string readerString = new StreamReader(stream).ReadToEnd();
 
-            FileStream fs1 = new FileStream(path, FileMode.Create);
-            StreamWriter sw = new StreamWriter(fs1);
+            FileStream fileStream = new FileStream(path, FileMode.Create);
+            StreamWriter sw = new StreamWriter(fileStream);
             // The trailing newline is below 32 and passes through the cipher unchanged.
             sw.WriteLine(EncryptDecrypt(readerString, encryptionKey, true));
             sw.Close();
-            fs1.Close();
+            fileStream.Close();
         }
     }
  

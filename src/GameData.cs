@@ -547,9 +547,7 @@ public class KillList {
     /// never counted.
     /// </summary>
     public int totalKill() {
-        int total = civilian + tourist + hipster + cowboy + ninja + molester + stormtrooper + supporter + peta + chinaman + redneck + cop + swat + army + commando + redGuard + exterminator + chicken + rooster + cow + bull + wolf + pig + fox;
-
-        return total;
+        return civilian + tourist + hipster + cowboy + ninja + molester + stormtrooper + supporter + peta + chinaman + redneck + cop + swat + army + commando + redGuard + exterminator + chicken + rooster + cow + bull + wolf + pig + fox;
     }
 }
 
@@ -583,9 +581,7 @@ public class EatList {
     public int fox;
 
     public int totalEaten() {
-        int total = civilian + tourist + hipster + cowboy + ninja + molester + stormtrooper + supporter + peta + chinaman + redneck + cop + swat + army + commando + redGuard + exterminator + chicken + rooster + cow + bull + wolf + pig + fox;
-
-        return total;
+        return civilian + tourist + hipster + cowboy + ninja + molester + stormtrooper + supporter + peta + chinaman + redneck + cop + swat + army + commando + redGuard + exterminator + chicken + rooster + cow + bull + wolf + pig + fox;
     }
 }
 
@@ -601,9 +597,7 @@ public class DestroyList{
     public int mailbox;
 
     public int totalDestroyed() {
-        int total = car + fusebox + hydrant + trashcan + mailbox;
-
-        return total;
+        return car + fusebox + hydrant + trashcan + mailbox;
     }
 }
 

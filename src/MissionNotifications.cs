@@ -61,10 +61,8 @@ public class MissionNotifications : MonoBehaviour {
 
 	public static char GetRandomCharacter(string text)
 	{
-		int index;
 		// The max is exclusive for ints, so "ABC" yields A, B or C. An empty string would throw.
-		index = Random.Range(0, text.Length);
-		return text[index];
+		return text[Random.Range(0, text.Length)];
 	}
 
 	public void AddNotification(Mission linkedMission, float duration = 5){

@@ -562,7 +562,7 @@ public class MissionsList : MonoBehaviour {
 				newMission.status = Mission.MissionStatus.Active;
 				int mmin = 2;
 				// The target is two or three stars whatever the threat level.
-				amountCalc = UnityEngine.Random.Range((int)mmin, mmin*2);
+				amountCalc = UnityEngine.Random.Range(mmin, mmin*2);
 				newMission.setMissionTargetAmount(amountCalc);
 				newMission.description = "Find " + amountCalc.ToString() + " " + "Stars";
 				newMission.rewardCoins = UnityEngine.Random.Range(threatLevel+1 , mmin+threatLevel) * 1000;
@@ -580,7 +580,7 @@ public class MissionsList : MonoBehaviour {
 				newMission.setMissionTargetAmount(amountCalc);
 				newMission.description = "Survive " + amountCalc.ToString() + " minutes";
 				newMission.rewardCoins = UnityEngine.Random.Range(threatLevel+1 , mmin+threatLevel) * 1000;
-				newMission.rewardDiamonds = Mathf.RoundToInt((int)(amountCalc/2));
+				newMission.rewardDiamonds = Mathf.RoundToInt(amountCalc/2);
 			}
 			break;
 		}

@@ -980,7 +980,7 @@ public class People : MonoBehaviour
 
                         // The ray starts 0.5 units up and reaches shootDistance on seeLayer. A hit
                         // only counts as sight when the collider is tagged PlayerBody.
-                        if (Physics.Raycast(currentPosition + new Vector3(0, 0.5f, 0), direction.normalized, out hit, shootDistance, (int)seeLayer))
+                        if (Physics.Raycast(currentPosition + new Vector3(0, 0.5f, 0), direction.normalized, out hit, shootDistance, seeLayer))
                         {
                             if (hit.collider.CompareTag("PlayerBody"))
                             {
@@ -1206,8 +1206,6 @@ public class People : MonoBehaviour
                     if (_agent.velocity.magnitude < 0.2f && lastPOI && !isReacting && !isInteracting)
                     {
                         _agent.Stop();
-
-                        int reactsToChooseFrom = lastPOI.availableReactions.Count;
 
                         POI_reaction(reactionType.Idle);
 

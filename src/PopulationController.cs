@@ -65,7 +65,7 @@ public class PopulationController : MonoBehaviour
     }
 	
 	/// <summary>
-	/// For CreatureController to select to spawn only from available citizen DB
+	/// For GameSystem to select to spawn only from available citizen DB
 	/// </summary>
 	/// <returns>True if Creature is availalble</returns>
 	/// <param name="pObject">People</param>
@@ -87,7 +87,7 @@ public class PopulationController : MonoBehaviour
     }
 	
 	/// <summary>
-	/// For the ZooHudController to print out which level the character spawns at
+	/// For the UnlockableCharacter card to print out which level the character spawns at
 	/// </summary>
 	public int GetCharacterSpawnLevel(GameObject pObject)
 	{
@@ -107,7 +107,7 @@ public class PopulationController : MonoBehaviour
 	}
 	
     /// <summary>
-    /// ImprovementPayment: AvailablePeople is a List, so we can easily add a character.
+    /// AvailableCharacters is a List, so we can easily add a character.
     /// </summary>
     public void UnlockCharacter(People.PeopleType unlockType)
     {

@@ -9,11 +9,11 @@ public class SpawnPoint : MonoBehaviour {
 
 	void OnDrawGizmos(){
 		Gizmos.color = SpawnPointColor;
-		Gizmos.DrawCube(transform.position, new Vector3(1,1,1));
+		Gizmos.DrawCube(transform.position, Vector3.one);
 	}
 
 	void OnDrawGizmosSelected(){
 		Gizmos.color = Color.red;
-		Gizmos.DrawCube(transform.position, new Vector3(1,1,1));
+		Gizmos.DrawCube(transform.position, Vector3.one);
 	}
 }

@@ -98,10 +98,10 @@ public class TakeScreenshot : MonoBehaviour {
             if(renderShot){
                 InstaRendershot();
             }else{ 
-            InstaScreenshot();
+                InstaScreenshot();
+            }
         }
     }
-}
 
     public void ShareScreenshot()
     {

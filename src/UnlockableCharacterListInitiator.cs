@@ -5,8 +5,7 @@ public class UnlockableCharacterListInitiator : MonoBehaviour {
 
 	/// <summary>
 	/// Falls back to the object tagged "GameSystem" when no controller is assigned, then
-	/// initialises every character card found under this object, including inactive-free children
-	/// only.
+	/// initialises every active character card found under this object.
 	/// </summary>
 	void Start () {
 		if (!pController){

@@ -144,7 +144,7 @@ public class UpgradeItem : MonoBehaviour {
 		}
 		itemLevel++;
 		// Fraction of the cap for the progress bar, e.g. level 4 of 10 gives 0.4.
-		float progressPercent=(float)itemLevel/(float)itemLevelCap;
+		float progressPercent=(float)itemLevel/itemLevelCap;
 		PlayPurchaseEffect();
 		if (itemLevelProgressBar){
 		itemLevelProgressBar.value=progressPercent;
@@ -160,8 +160,7 @@ public class UpgradeItem : MonoBehaviour {
 		// The product is integer arithmetic, so it is truncated before FloorToInt; a small price
 		// and level can give an addOn of zero.
 		int addOn= Mathf.FloorToInt((itemLevel*incrementFactor*itemPrice)/100);
-		int newPrice=itemPrice+addOn;
-		itemPrice=newPrice;
+		itemPrice=itemPrice+addOn;
 		pricetagLabel.text=itemPrice.ToString();
 		itemLevelLabel.text=itemLevel.ToString();
 		}
